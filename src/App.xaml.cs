@@ -1,0 +1,13 @@
+using System.Windows;
+
+namespace FenneNex
+{
+    /// <summary>
+    /// App.xaml 的交互逻辑
+    /// </summary>
+    public partial class App : Application
+    {
+    }
+
+
+}
