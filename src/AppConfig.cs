@@ -22,9 +22,9 @@ namespace FenneNex
         /// </summary>
         private AppConfig()
         {
-            // Keeps a reference to the process-wide appSettings collection rather than copying the
-            // values.
-            appSettings = ConfigurationManager.AppSettings;
+            // Keeps a writable copy of the appSettings collection, which itself is read-only, so
+            // LoginService.initConfig can fill in the server addresses.
+            appSettings = new NameValueCollection(ConfigurationManager.AppSettings);
         }
 
         public string HomeUrl

@@ -1,4 +1,3 @@
-using Aliyun.OSS;
 using FenneNex.live;
 using EO.WebBrowser;
 using Newtonsoft.Json;

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using AForge.Video.DirectShow;
-using AForge.Video;
 using AForge.Controls;
 using System.Timers;
 using Newtonsoft.Json.Linq;

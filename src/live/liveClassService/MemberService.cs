@@ -1,6 +1,5 @@
 namespace FenneNex.live.liveClassService
 {
-	using EO.Wpf;
 	using Newtonsoft.Json;
 	using Newtonsoft.Json.Linq;
 	using System;
