@@ -151,7 +151,7 @@ namespace FenneNex.live
         /// </summary>
         public void CloseScreenShare()
         {
-            EOBrowser.wrapEvalScript(((MainWindow)currentLiveClass.parentWindow).webView, "window.closeScreenShare();");
+            mainService.evalScript("window.closeScreenShare();");
         }
 
         public void destroy(int type)

@@ -42,6 +42,11 @@ namespace FenneNex.Tests
                 Assert.Equal(404, delete.Status);
                 Assert.Equal("DELETE ", delete.Content);
                 Assert.Equal("application/json", server.Requests[3].Headers["Content-Type"]);
+
+                Assert.Equal("POST raw", eoBrowser.Post(server.Url + "raw", "raw").Content);
+                Assert.Equal(0, eoBrowser.PostAsync(server.Url + "async", "later").Status);
+                Assert.True(TestServer.WaitFor(() => server.Count == 6));
+                Assert.Equal("later", server.Requests[5].Body);
             }
         }
 
@@ -50,14 +55,16 @@ namespace FenneNex.Tests
         {
             using (TestServer server = new TestServer((request, response) =>
             {
-                response.StatusCode = request.PathAndQuery == "/user" ? 200 : 401;
-                return "{\"nickName\":\"小明\"}";
+                response.StatusCode = request.PathAndQuery.StartsWith("/user") ? 200 : 401;
+                string user = "{\"nickName\":\"小明\"}";
+                return request.PathAndQuery.EndsWith("?list") ? "[" + user + "]" : user;
             }))
             {
                 EOBrowser eoBrowser = NewBrowser();
                 Assert.Equal("小明", (string)eoBrowser.GetAsJson(server.Url + "user")["nickName"]);
                 Assert.Null(eoBrowser.GetAsJson(server.Url + "other"));
                 Assert.Null(eoBrowser.GetAsJsonArray(server.Url + "other"));
+                Assert.Equal("小明", (string)eoBrowser.GetAsJsonArray(server.Url + "user?list")[0]["nickName"]);
             }
         }
 
