@@ -386,14 +386,14 @@ namespace FenneNex {
 
         private static void StaticInit() {
             EO.Base.Runtime.EnableEOWP = true;
-            //在独立的端口上公开远程调试界面
-            EO.WebBrowser.Runtime.DefaultEngineOptions.RemoteDebugPort = 2289;
+            //不公开远程调试界面(端口 0)
+            EO.WebBrowser.Runtime.DefaultEngineOptions.RemoteDebugPort = 0;
             //公开默认应用程序引擎设置
 
-            // EnableWebSecurity==false 时候可以跨域了
+            // EnableWebSecurity==true 时候保持同源策略
             EO.WebBrowser.Runtime.SetDefaultBrowserOptions(new BrowserOptions {
                 AllowJavaScriptCloseWindow = true,
-                EnableWebSecurity = false,
+                EnableWebSecurity = true,
                 AllowPlugins = true,
             });
 

@@ -43,9 +43,9 @@ namespace FenneNex
             //初始化配置文件
             appConfig.appSettings["HomeUrl"] = "http://schooladmin-mst.portal.example/#/";
 
-            appConfig.appSettings["AuthUrl"] = "http://rz-pt.portal.example/rz-pt/login?";          //一分钱登录地址
-            appConfig.appSettings["OAuthUrl"] = "http://oauth2-client.portal.example/region-a/password?";       //登录地址
-            appConfig.appSettings["SyberioOAuthUrl"] = "http://oauth2-client.portal.example/region-b/password?";       //登录地址
+            appConfig.appSettings["AuthUrl"] = "https://rz-pt.portal.example/rz-pt/login?";          //一分钱登录地址
+            appConfig.appSettings["OAuthUrl"] = "https://oauth2-client.portal.example/region-a/password?";       //登录地址
+            appConfig.appSettings["SyberioOAuthUrl"] = "https://oauth2-client.portal.example/region-b/password?";       //登录地址
             appConfig.appSettings["UserInfoUrl"] = "http://yh-pt.portal.example/yh-pt/user";    //用户信息地址
             appConfig.appSettings["ZBKCIUrl"] = "http://zbkci-mst.portal.example/zbkci-mst";
             appConfig.appSettings["YvyUrl"] = "http://yvykci-mst.portal.example/yvykci-mst";

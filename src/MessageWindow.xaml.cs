@@ -33,7 +33,7 @@ namespace FenneNex
         {
             // DragMove throws unless the left button is down.
             if (e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                this.DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -32,10 +32,10 @@ namespace FenneNex
         /// </summary>
         private void frame_MouseMove(object sender, MouseEventArgs e)
         {
-            // DragMove throws unless the left button is down, hence the check. It moves the
-            // application's main window.
+            // DragMove throws unless the left button is down, hence the check. It moves this
+            // dialog.
             if (e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                this.DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

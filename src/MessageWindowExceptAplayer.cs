@@ -24,7 +24,7 @@ namespace FenneNex
         private void frame_MouseMove(object sender, MouseEventArgs e)
         {
             if(e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -37,6 +37,8 @@ namespace FenneNex
             timeoutCloseTimer.Elapsed += new ElapsedEventHandler(timeoutCloseTimerFunc);
             timeoutCloseTimer.AutoReset = true;
             timeoutCloseTimer.Start();
+            // However the dialog closes, the timer goes with it.
+            this.Closed += (sender, e) => timeoutCloseTimer.Dispose();
         }
         public void timeoutCloseTimerFunc(object source, ElapsedEventArgs e)
         {
@@ -63,7 +65,7 @@ namespace FenneNex
         {
             // DragMove throws unless the left button is down.
             if (e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                this.DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

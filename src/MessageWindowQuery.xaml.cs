@@ -39,9 +39,9 @@ namespace FenneNex
         /// </summary>
         private void frame_MouseMove(object sender, MouseEventArgs e)
         {
-            // DragMove throws unless the left button is held. This drags the main window.
+            // DragMove throws unless the left button is held. This drags the dialog.
             if (e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                this.DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

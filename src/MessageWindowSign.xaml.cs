@@ -31,6 +31,7 @@ namespace FenneNex
             timeoutCloseTimer.Elapsed += new ElapsedEventHandler(timeoutCloseTimerFunc);
             timeoutCloseTimer.AutoReset = true;
             timeoutCloseTimer.Start();
+            Closed += (sender, e) => timeoutCloseTimer.Dispose();
         }
 
         public void timeoutCloseTimerFunc(Object source, ElapsedEventArgs e)
@@ -54,7 +55,7 @@ namespace FenneNex
         private void frame_MouseMove(object sender, MouseEventArgs e)
         {
             if(e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -51,13 +51,14 @@ namespace FenneNex
             timeoutCloseTimer.Elapsed += new ElapsedEventHandler(timeoutCloseTimerFunc);
             timeoutCloseTimer.AutoReset = true;
             timeoutCloseTimer.Enabled = false;
+            Closed += (sender, e) => timeoutCloseTimer.Dispose();
         }
 
         public void timeoutCloseTimerFunc(Object source, ElapsedEventArgs e)
         {
-            timecnt++;
             Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(delegate ()
             {
+                timecnt++;
                 if (timecnt == 60)
                 {
                     veriCodeTime.Content = "";
@@ -87,7 +88,7 @@ namespace FenneNex
         private void frame_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.LeftButton == MouseButtonState.Pressed)
-                Application.Current.MainWindow.DragMove();
+                DragMove();
         }
 
         private void frame_MouseDoubleClick(object sender, MouseButtonEventArgs e)

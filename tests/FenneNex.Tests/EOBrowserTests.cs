@@ -51,6 +51,14 @@ namespace FenneNex.Tests
         }
 
         [Fact]
+        public void TheEngineOpensNoDebugPortAndKeepsTheSameOriginPolicy()
+        {
+            NewBrowser();
+            Assert.Equal(0, EO.WebBrowser.Runtime.DefaultEngineOptions.RemoteDebugPort);
+            Assert.True(EO.WebBrowser.Runtime.DefaultBrowserOptions.EnableWebSecurity);
+        }
+
+        [Fact]
         public void GetAsJsonParsesOnlyA200Reply()
         {
             using (TestServer server = new TestServer((request, response) =>

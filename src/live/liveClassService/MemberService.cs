@@ -20,7 +20,7 @@ namespace FenneNex.live.liveClassService
 
 		private string serverUrl = "";
 
-		private int lockAllGet;
+		private volatile int lockAllGet;
 
 		private List<int> signStatusList = new List<int>();
 
@@ -165,6 +165,11 @@ namespace FenneNex.live.liveClassService
 					}
 					else if (num5 == 2)
 					{
+						if (this.liveClass.roleType == RoleType.otoTeacher)
+						{
+							MainWindow mainWindow4 = (MainWindow)Application.Current.MainWindow;
+							mainWindow4.mainService.setClassStatus(1);
+						}
 						this.liveClass.serviceClassStatus = 1;
 					}
 					else
@@ -237,11 +242,11 @@ namespace FenneNex.live.liveClassService
 					{
 						string text = (string)list[i]["name"];
 						long num = (long)list[i]["userId"];
-						this.liveClass.nickNameList.Add(text);
 						if (this.liveClass.nickNameUserDic.ContainsKey(string.Format("{0}", num)))
 						{
 							continue;
 						}
+						this.liveClass.nickNameList.Add(text);
 						this.liveClass.nickNameUserDic.Add(string.Format("{0}", num), text);
 						this.liveClass.userIdList.Add(string.Format("{0}", num));
 					}
@@ -339,8 +344,8 @@ namespace FenneNex.live.liveClassService
 		{
 			if (this.liveClass.memberWindow.Visibility == Visibility.Visible)
 			{
-				// lockAllGet is 1 while updateAllLargeMemberList clears and refills the roster on
-				// another task. Returning here avoids splitting a half-built userIdList.
+				// lockAllGet is 1 while updateAllLargeMemberList builds a new roster on another
+				// task. Returning here leaves the split to a later call, on the new roster.
 				if (this.lockAllGet == 1)
 				{
 					return;
@@ -431,9 +436,11 @@ namespace FenneNex.live.liveClassService
 				new Task(delegate
 				{
 					this.lockAllGet = 1;
-					this.liveClass.nickNameList.Clear();
-					this.liveClass.nickNameUserDic.Clear();
-					this.liveClass.userIdList.Clear();
+					// Filled apart and put in place when complete, so readers never see a
+					// half-built roster.
+					List<string> nickNameList = new List<string>();
+					Dictionary<string, string> nickNameUserDic = new Dictionary<string, string>();
+					List<string> userIdList = new List<string>();
 					for (int j = 0; j < 100; j++)
 					{
 						int num = j;
@@ -452,14 +459,17 @@ namespace FenneNex.live.liveClassService
 						{
 							string text = (string)list[k]["name"];
 							long num2 = (long)list[k]["userId"];
-							if (!this.liveClass.nickNameUserDic.ContainsKey(string.Format("{0}", num2)))
+							if (!nickNameUserDic.ContainsKey(string.Format("{0}", num2)))
 							{
-								this.liveClass.nickNameList.Add(text);
-								this.liveClass.nickNameUserDic.Add(string.Format("{0}", num2), text);
-								this.liveClass.userIdList.Add(string.Format("{0}", num2));
+								nickNameList.Add(text);
+								nickNameUserDic.Add(string.Format("{0}", num2), text);
+								userIdList.Add(string.Format("{0}", num2));
 							}
 						}
 					}
+					this.liveClass.nickNameUserDic = nickNameUserDic;
+					this.liveClass.nickNameList = nickNameList;
+					this.liveClass.userIdList = userIdList;
 					this.lockAllGet = 0;
 				}).Start();
 			}
@@ -469,11 +479,12 @@ namespace FenneNex.live.liveClassService
 		{
 			if (this.liveClass.signWindow.Visibility == Visibility.Visible)
 			{
-				// Fresh list instances are made on each call, and the task below fills them.
-				this.signStatusList = new List<int>();
-				this.signOnlineList = new List<int>();
-				this.signNickNameList = new List<string>();
-				this.signUserIdList = new List<string>();
+				// Fresh list instances are made on each call. The task below fills them and puts
+				// them in place when done, so calls that overlap never fill the same lists.
+				List<int> signStatusList = new List<int>();
+				List<int> signOnlineList = new List<int>();
+				List<string> signNickNameList = new List<string>();
+				List<string> signUserIdList = new List<string>();
 				new Task(delegate
 				{
 					for (int j = 0; j < 100; j++)
@@ -494,10 +505,10 @@ namespace FenneNex.live.liveClassService
 						{
 							string text = (string)list[k]["name"];
 							long num2 = (long)list[k]["userId"];
-							this.signNickNameList.Add(text);
-							this.signUserIdList.Add(string.Format("{0}", num2));
-							this.signOnlineList.Add(0);
-							this.signStatusList.Add(0);
+							signNickNameList.Add(text);
+							signUserIdList.Add(string.Format("{0}", num2));
+							signOnlineList.Add(0);
+							signStatusList.Add(0);
 						}
 					}
 					int l;
@@ -526,11 +537,11 @@ namespace FenneNex.live.liveClassService
 							if (num4 != 1 && text3 == "Online" && this.liveClass.roomAssistantUserId != text2)
 							{
 								int num5 = 0;
-								while (num5 < this.signUserIdList.Count)
+								while (num5 < signUserIdList.Count)
 								{
-									if (this.signUserIdList[num5] == text2)
+									if (signUserIdList[num5] == text2)
 									{
-										this.signOnlineList[num5] = 1;
+										signOnlineList[num5] = 1;
 									}
 									num5++;
 								}
@@ -539,20 +550,24 @@ namespace FenneNex.live.liveClassService
 					}
 					// Applies the saved check-in state: "Signed" becomes 1 and "unSigned" becomes
 					// 2.
-					for (l = 0; l < this.signUserIdList.Count; l++)
+					for (l = 0; l < signUserIdList.Count; l++)
 					{
-						if (this.signnickNameUserDic.ContainsKey(this.signUserIdList[l]) && this.signnickNameUserDic[this.signUserIdList[l]] == "Signed")
+						if (this.signnickNameUserDic.ContainsKey(signUserIdList[l]) && this.signnickNameUserDic[signUserIdList[l]] == "Signed")
 						{
-							this.signStatusList[l] = 1;
+							signStatusList[l] = 1;
 						}
-						if (this.signnickNameUserDic.ContainsKey(this.signUserIdList[l]) && this.signnickNameUserDic[this.signUserIdList[l]] == "unSigned")
+						if (this.signnickNameUserDic.ContainsKey(signUserIdList[l]) && this.signnickNameUserDic[signUserIdList[l]] == "unSigned")
 						{
-							this.signStatusList[l] = 2;
+							signStatusList[l] = 2;
 						}
 					}
-					string text4 = string.Join(",", this.signNickNameList.ToArray());
-					string text5 = string.Join(",", this.signOnlineList.ToArray());
-					string text6 = string.Join(",", this.signStatusList.ToArray());
+					this.signStatusList = signStatusList;
+					this.signOnlineList = signOnlineList;
+					this.signNickNameList = signNickNameList;
+					this.signUserIdList = signUserIdList;
+					string text4 = string.Join(",", signNickNameList.ToArray());
+					string text5 = string.Join(",", signOnlineList.ToArray());
+					string text6 = string.Join(",", signStatusList.ToArray());
 					EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.initMemberOnline(" + JsonConvert.ToString(text4) + "," + JsonConvert.ToString(text5) + "," + JsonConvert.ToString(text6) + ")");
 				}).Start();
 			}
@@ -560,7 +575,7 @@ namespace FenneNex.live.liveClassService
 
 		public void studentSigned(string userId)
 		{
-			this.signnickNameUserDic.Add(string.Format("{0}", userId), "Signed");
+			this.signnickNameUserDic[string.Format("{0}", userId)] = "Signed";
 			bool flag = false;
 			for (int i = 0; i < this.signUserIdList.Count; i++)
 			{
@@ -595,7 +610,7 @@ namespace FenneNex.live.liveClassService
 				if (this.signStatusList[i] == 0)
 				{
 					this.signStatusList[i] = 2;
-					this.signnickNameUserDic.Add(string.Format("{0}", this.signUserIdList[i]), "unSigned");
+					this.signnickNameUserDic[string.Format("{0}", this.signUserIdList[i])] = "unSigned";
 				}
 			}
 			string text = string.Join(",", this.signStatusList.ToArray());
