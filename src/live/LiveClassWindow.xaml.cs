@@ -61,19 +61,19 @@ namespace FenneNex.live
         {
             VdPanelControl vdPanelControl = currentLiveClass.vdPanelControl;
             System.Drawing.Size smallSize = new System.Drawing.Size((int)(currentLiveClass.vdPanelWidth / LiveClass.WidthRatio), (int)(currentLiveClass.vdPanelHeight / LiveClass.HeightRatio));
-            vdPanelControl.addPanelToContont(vdPanelControl.initVdPanel(), teacherVdGrid);
+            vdPanelControl.addPanelToContent(vdPanelControl.initVdPanel(), teacherVdGrid);
 
             VideoSourcePlayer localSmallVideoPlayer = new VideoSourcePlayer { Size = smallSize };
             localSmallVideoPlayer.MouseEnter += vdPanelControl.localSmallVideoPlayer_MouseEnter;
             localSmallVideoPlayer.MouseLeave += vdPanelControl.localSmallVideoPlayer_MouseLeave;
-            vdPanelControl.addPanelToContont(localSmallVideoPlayer, localVdGrid);
+            vdPanelControl.addPanelToContent(localSmallVideoPlayer, localVdGrid);
 
             if (currentLiveClass.roleType == RoleType.otoTeacher)
             {
                 System.Windows.Forms.PictureBox ovoRemotePictureBox = new System.Windows.Forms.PictureBox { Size = smallSize };
                 ovoRemotePictureBox.MouseEnter += vdPanelControl.ovoRemotePictureBox_MouseEnter;
                 ovoRemotePictureBox.MouseLeave += vdPanelControl.ovoRemotePictureBox_MouseLeave;
-                vdPanelControl.addPanelToContont(ovoRemotePictureBox, remoteVdGrid);
+                vdPanelControl.addPanelToContent(ovoRemotePictureBox, remoteVdGrid);
             }
         }
 

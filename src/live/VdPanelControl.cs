@@ -16,12 +16,12 @@ namespace FenneNex.live
     {
         private LiveClass liveClass;
 
-        public VdPanelControl(LiveClass _liveClassWindow)
+        public VdPanelControl(LiveClass _liveClass)
         {
-            this.liveClass = _liveClassWindow;
+            this.liveClass = _liveClass;
         }
 
-        public void addPanelToContont(Control control, System.Windows.Controls.Grid grid)
+        public void addPanelToContent(Control control, System.Windows.Controls.Grid grid)
         {
             WindowsFormsHost wfh = new WindowsFormsHost();
             wfh.Child = control;
@@ -48,8 +48,8 @@ namespace FenneNex.live
 
         public void localSmallVideoPlayer_MouseEnter(object sender, EventArgs e)
         {
-            VideoSourcePlayer plyer = (VideoSourcePlayer)sender;
-            if (plyer != null && (plyer.Size.Width > this.liveClass.vdPanelBigWidth && plyer.Size.Width > this.liveClass.vdPanelWidth))
+            VideoSourcePlayer player = (VideoSourcePlayer)sender;
+            if (player != null && (player.Size.Width > this.liveClass.vdPanelBigWidth && player.Size.Width > this.liveClass.vdPanelWidth))
             {
 
                 this.liveClass.parentWindow.Cursor = System.Windows.Input.Cursors.Arrow;
@@ -61,8 +61,8 @@ namespace FenneNex.live
 
         public void localSmallVideoPlayer_MouseLeave(object sender, EventArgs e)
         {
-            VideoSourcePlayer plyer = (VideoSourcePlayer)sender;
-            if (plyer != null && (plyer.Size.Width > this.liveClass.vdPanelBigWidth && plyer.Size.Width > this.liveClass.vdPanelWidth))
+            VideoSourcePlayer player = (VideoSourcePlayer)sender;
+            if (player != null && (player.Size.Width > this.liveClass.vdPanelBigWidth && player.Size.Width > this.liveClass.vdPanelWidth))
             {
 
                 this.liveClass.parentWindow.Cursor = System.Windows.Input.Cursors.Arrow;
@@ -74,8 +74,8 @@ namespace FenneNex.live
 
         public void ovoRemotePictureBox_MouseEnter(object sender, EventArgs e)
         {
-            PictureBox plyer = (PictureBox)sender;
-            if (plyer != null && (plyer.Size.Width > this.liveClass.vdPanelBigWidth && plyer.Size.Width > this.liveClass.vdPanelWidth))
+            PictureBox player = (PictureBox)sender;
+            if (player != null && (player.Size.Width > this.liveClass.vdPanelBigWidth && player.Size.Width > this.liveClass.vdPanelWidth))
             {
 
                 this.liveClass.parentWindow.Cursor = System.Windows.Input.Cursors.Arrow;
@@ -87,8 +87,8 @@ namespace FenneNex.live
 
         public void ovoRemotePictureBox_MouseLeave(object sender, EventArgs e)
         {
-            PictureBox plyer = (PictureBox)sender;
-            if (plyer != null && (plyer.Size.Width > this.liveClass.vdPanelBigWidth && plyer.Size.Width > this.liveClass.vdPanelWidth))
+            PictureBox player = (PictureBox)sender;
+            if (player != null && (player.Size.Width > this.liveClass.vdPanelBigWidth && player.Size.Width > this.liveClass.vdPanelWidth))
             {
 
                 this.liveClass.parentWindow.Cursor = System.Windows.Input.Cursors.Arrow;
@@ -99,8 +99,8 @@ namespace FenneNex.live
 
         public void vdPanel_MouseEnter(object sender, EventArgs e)
         {
-            Panel plyer = (Panel)sender;
-            if (plyer != null && ((int)(plyer.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelBigWidth && (int)(plyer.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelWidth))
+            Panel panel = (Panel)sender;
+            if (panel != null && ((int)(panel.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelBigWidth && (int)(panel.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelWidth))
             {
 
                 this.liveClass.parentWindow.Cursor = System.Windows.Input.Cursors.Arrow;
@@ -112,8 +112,8 @@ namespace FenneNex.live
 
         public void vdPanel_MouseLeave(object sender, EventArgs e)
         {
-            Panel plyer = (Panel)sender;
-            if (plyer != null && ((int)(plyer.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelBigWidth && (int)(plyer.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelWidth))
+            Panel panel = (Panel)sender;
+            if (panel != null && ((int)(panel.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelBigWidth && (int)(panel.Size.Width * LiveClass.WidthRatio) > this.liveClass.vdPanelWidth))
             {
 
                 this.liveClass.parentWindow.Cursor = System.Windows.Input.Cursors.Arrow;
