@@ -50,7 +50,7 @@ namespace FenneNex {
 
             if (!isOk) {
                 if (curWebView.IsReady) {
-                    ScriptCall sc = curWebView.QueueScriptCall(jsCmd);
+                    curWebView.QueueScriptCall(jsCmd);
                 }
 
             }
@@ -250,7 +250,7 @@ namespace FenneNex {
 
                 }
 
-                NavigationTask task = this.webView.LoadRequest(request);
+                this.webView.LoadRequest(request);
 
 
 
@@ -265,8 +265,7 @@ namespace FenneNex {
         public JObject GetAsJson(string url) {
             EOResponse res = this.Get(url);
             if (res.Status == 200) {
-                JObject jobject = JObject.Parse(res.Content);
-                return jobject;
+                return JObject.Parse(res.Content);
             }
 
             return null;
@@ -275,8 +274,7 @@ namespace FenneNex {
         public JArray GetAsJsonArray(string url) {
             EOResponse res = this.Get(url);
             if (res.Status == 200) {
-                JArray jobject = JArray.Parse(res.Content);
-                return jobject;
+                return JArray.Parse(res.Content);
             }
 
             return null;
@@ -307,7 +305,7 @@ namespace FenneNex {
 
             webView.NewWindow += (object sender, NewWindowEventArgs e) => {
                 MessageWindowOK window = new MessageWindowOK("客户端不支持该操作，请你到web浏览器操作");
-                bool isDatum = window.ShowDialog().Value;
+                window.ShowDialog();
             };
 
 
@@ -329,7 +327,7 @@ namespace FenneNex {
                 webView.LoadFailed += (object sender, LoadFailedEventArgs e) => {
                     if (e.ErrorCode == ErrorCode.Aborted
                         || e.ErrorCode == ErrorCode.NoError
-                        || (int)e.ErrorCode == (int)-3 //会加载直播数据 取消而忽略这个错误
+                        || (int)e.ErrorCode == -3 //会加载直播数据 取消而忽略这个错误
                      ) {
                         return;
 
@@ -372,7 +370,7 @@ namespace FenneNex {
                 webView.LoadFailed += (object sender, LoadFailedEventArgs e) => {
                     if (e.ErrorCode == ErrorCode.Aborted
                         || e.ErrorCode == ErrorCode.NoError
-                        || (int)e.ErrorCode == (int)-3 //会加载直播数据 取消而忽略这个错误
+                        || (int)e.ErrorCode == -3 //会加载直播数据 取消而忽略这个错误
                      ) {
                         return;
 
@@ -398,7 +396,7 @@ namespace FenneNex {
             });
 
 
-            EO.Base.Runtime.Exception += your_exception_event_handler;
+            EO.Base.Runtime.Exception += Runtime_Exception;
 
             //调用自动扫描通用插件。这包括Adobe Flash player和PDF Reader。
             EO.WebBrowser.Runtime.DefaultEngineOptions.AutoScanCommonPlugins = true;
@@ -409,8 +407,8 @@ namespace FenneNex {
 
         }
 
-        private static void your_exception_event_handler(object sender, ExceptionEventArgs e) {
-            LogUtil.LogOut("your_exception_event_handler  " + e.ErrorException);
+        private static void Runtime_Exception(object sender, ExceptionEventArgs e) {
+            LogUtil.LogOut("Runtime_Exception  " + e.ErrorException);
         }
 
         private static void License() {
