@@ -4,7 +4,6 @@ using System;
 using System.ComponentModel.Composition;
 using System.Windows;
 using FenneNex.live;
-using FenneNex;
 
 namespace FenneNex
 {
@@ -74,27 +73,18 @@ namespace FenneNex
                 mainModel.TitleBarSource = classList;
                 mainWin.webControl.Visibility = Visibility.Visible;
                 mainWin.frame3.Visibility = Visibility.Hidden;
-                LiveClassPlayBackWindow LCPBW = (LiveClassPlayBackWindow)mainWin.framePlayBack.Content;
-                LCPBW.Exit();
+                ((LiveClassPlayBackWindow)mainWin.framePlayBack.Content).Exit();
                 mainWin.framePlayBack.Visibility = Visibility.Hidden;
                 return ;
             }
-            long ticks = DateTime.UtcNow.ToFileTimeUtc();
-            long tks = (ticks - MainWindow.preGotoRoomTime) / 10000000;
+            long seconds = (DateTime.UtcNow.ToFileTimeUtc() - MainWindow.preGotoRoomTime) / TimeSpan.TicksPerSecond;
             if (type == 0)
             {
-                if (tks < 10)
+                if (seconds < 10)
                 {
                     MessageWindowOK win = new MessageWindowOK("您刚刚进入课堂，稍后再退出！");
-                    bool dr = win.ShowDialog().Value;
-                    if (dr)
-                    {
-                        return;
-                    }
-                    else
-                    {
-                        return;
-                    }
+                    win.ShowDialog();
+                    return;
                 }
             }
             if (type == 2)//退出班级      
@@ -106,13 +96,13 @@ namespace FenneNex
                 return;
             }
             going = 1;
-            LiveClassWindow mainPage = (LiveClassWindow)mainWin.frame3.Content;
-            mainPage.destroy(type);
+            LiveClassWindow classRoomPage = (LiveClassWindow)mainWin.frame3.Content;
+            classRoomPage.destroy(type);
             mainModel.TitleBarSource = classList;
 
             mainWin.webControl.Visibility = Visibility.Visible;
             mainWin.frame3.Visibility = Visibility.Hidden;
-            if (mainPage.currentLiveClass.roleType == RoleType.largeStudent || mainPage.currentLiveClass.roleType == RoleType.smallStudent)
+            if (classRoomPage.currentLiveClass.roleType == RoleType.largeStudent || classRoomPage.currentLiveClass.roleType == RoleType.smallStudent)
             {
                 EOBrowser.wrapEvalScript(mainWin.webView, "window.refreshClassList('zhibo');");
             }
@@ -129,8 +119,8 @@ namespace FenneNex
         public void CloseScreenShare()
         {
             MainWindow mainWin = (MainWindow)Application.Current.MainWindow;
-            LiveClassWindow mainPage = (LiveClassWindow)mainWin.frame3.Content;
-            mainPage.CloseScreenShare();
+            LiveClassWindow classRoomPage = (LiveClassWindow)mainWin.frame3.Content;
+            classRoomPage.CloseScreenShare();
             mainModel.TitleBarSource = classRoom;
         }
 
@@ -149,16 +139,16 @@ namespace FenneNex
         // 进行上课
         public void StartClass() {
             MainWindow mainWin = (MainWindow)Application.Current.MainWindow;
-            LiveClassWindow mainPage = (LiveClassWindow)mainWin.frame3.Content;
-            mainPage.Start(0);
+            LiveClassWindow classRoomPage = (LiveClassWindow)mainWin.frame3.Content;
+            classRoomPage.Start(0);
         }
 
         //打开设置
         public void OpenSetting()
         {
             MainWindow mainWin = (MainWindow)Application.Current.MainWindow;
-            LiveClassWindow mainPage = (LiveClassWindow)mainWin.frame3.Content;
-            mainPage.OpenSetting();
+            LiveClassWindow classRoomPage = (LiveClassWindow)mainWin.frame3.Content;
+            classRoomPage.OpenSetting();
         }
         //打开屏幕分享窗口 修正标题
         public void openScreeShareWindowTitle()

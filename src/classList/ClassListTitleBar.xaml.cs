@@ -32,7 +32,6 @@ namespace FenneNex
 
         private void btnClose_Click(object sender, RoutedEventArgs e)
         {
-            MainWindow main = (MainWindow)Application.Current.MainWindow;
             // Closes the whole main window, not just this page.
             Application.Current.MainWindow.Close();
         }
