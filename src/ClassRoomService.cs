@@ -16,7 +16,7 @@ namespace FenneNex
         /// line is rebuilt on each call.
         /// </summary>
         public void Init(string courseTimeNm, string courseName, string subjectName, string timeperiod, string status,RoleType role)
-                {
+        {
             // Reset first, or the appends below would stack onto the previous title.
             classRoomModel.courseTimeNm = "";
             // Shorter parts get four trailing spaces and longer ones three. For example, a
@@ -25,11 +25,11 @@ namespace FenneNex
             if (courseTimeNm.Length < 20)
             {
                 classRoomModel.courseTimeNm += courseTimeNm + "    ";
-                }
+            }
             else
-                {
+            {
                 classRoomModel.courseTimeNm += courseTimeNm + "   ";
-                }
+            }
             if (courseName.Length < 40)
             {
                 classRoomModel.courseTimeNm += courseName + "    ";

@@ -138,7 +138,7 @@ namespace FenneNex
 
         private void btnGetVeriCode_Click(object sender, RoutedEventArgs e)
         {
-            EOResponse response = eoBrowser.Post(appConfig.DxyzmUrl + "/captchas?phonenumber=" + phone.Text, (Dictionary<string, string>)null, 0);
+            EOResponse response = eoBrowser.Post(appConfig.DxyzmUrl + "/captchas?phonenumber=" + phone.Text, null, 0);
             if (response.Status == 200 || response.Status == 201)
             {
                 veriCode.IsEnabled = true;
@@ -162,7 +162,7 @@ namespace FenneNex
 
         public bool IsNumber(string str_number)
         {
-            return System.Text.RegularExpressions.Regex.IsMatch(str_number, @"^[0-9]*$");
+            return Regex.IsMatch(str_number, @"^[0-9]*$");
         }
 
 

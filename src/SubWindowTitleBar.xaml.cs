@@ -18,30 +18,30 @@ namespace FenneNex
 
         public void initwindows(Window mw)
         {
-            object subWindows = mw.Tag;
-            if ((int)subWindows == 1)
+            int tag = (int)mw.Tag;
+            if (tag == 1)
             {
                 this.title.Content = "讨论";
                 titleimage1.Visibility = Visibility.Visible;
             }
-            if ((int)subWindows == 2)
+            if (tag == 2)
             {
                 this.title.Content = "课堂小结";
                 titleimage2.Visibility = Visibility.Visible;
             }
 
-            if ((int)subWindows == 3)
+            if (tag == 3)
             {
                 this.title.Content = "排麦";
                 titleimage3.Visibility = Visibility.Visible;
             }
 
-            if ((int)subWindows == 4)
+            if (tag == 4)
             {
                 this.title.Content = "学员";
                 titleimage4.Visibility = Visibility.Visible;
             }
-            if ((int)subWindows == 5)
+            if (tag == 5)
             {
                 this.title.Content = "设置";
 

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using FenneNex;
-
 namespace FenneNex
 {
     public partial class LoginWindow : Window
