@@ -11,7 +11,7 @@ namespace FenneNex.live.liveClassService
 	/// <summary>
 	/// Keeps the roster, online state and check-in state. Check-in uses four parallel lists indexed
 	/// alike (signUserIdList, signNickNameList, signOnlineList, signStatusList). Status 0 means not
-	/// yet signed, 1 means signed and 2 means missed. signnickNameUserDic maps a userId to "Signed"
+	/// yet signed, 1 means signed and 2 means missed. signRecordDic maps a userId to "Signed"
 	/// or "unSigned", and it is what gets saved to disk.
 	/// </summary>
 	public class MemberService
@@ -30,7 +30,7 @@ namespace FenneNex.live.liveClassService
 
 		private List<string> signUserIdList = new List<string>();
 
-		public Dictionary<string, string> signnickNameUserDic = new Dictionary<string, string>();
+		public Dictionary<string, string> signRecordDic = new Dictionary<string, string>();
 
 		public MemberService(LiveClass _liveClass)
 		{
@@ -41,7 +41,7 @@ namespace FenneNex.live.liveClassService
 				// Builds the same unpadded date prefix used by saveSignRecord and readSignRecord.
 				// Any signRec.txt file in the working directory whose name lacks it is deleted, so
 				// only today's records remain. Failures are ignored so startup continues.
-				string str = string.Concat(new object[]
+				string datePrefix = string.Concat(new object[]
 				{
 					DateTime.Now.Year,
 					"_",
@@ -51,11 +51,11 @@ namespace FenneNex.live.liveClassService
 				});
 				string currentDirectory = Environment.CurrentDirectory;
 				string[] files = Directory.GetFiles(currentDirectory);
-				foreach (string text in files)
+				foreach (string file in files)
 				{
-					if (text.EndsWith("signRec.txt") && !text.Contains(str))
+					if (file.EndsWith("signRec.txt") && !file.Contains(datePrefix))
 					{
-						File.Delete(text);
+						File.Delete(file);
 					}
 				}
 			}
@@ -76,36 +76,34 @@ namespace FenneNex.live.liveClassService
 				// Restores today's check-in state before the lesson loads, so a restart keeps who
 				// has already signed.
 				this.readSignRecord();
-				EOResponse eOResponse = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZBKCIUrl + "/wxs/" + this.liveClass.schoolId + "/live/classtimes/" + this.liveClass.classTimeId);
-				if (eOResponse.Status == 200)
+				EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZBKCIUrl + "/wxs/" + this.liveClass.schoolId + "/live/classtimes/" + this.liveClass.classTimeId);
+				if (response.Status == 200)
 				{
-					JObject jObject = JObject.Parse(eOResponse.Content);
-					int num = (int)jObject["teacher"]["id"];
-					string text = (string)jObject["teacher"]["name"];
+					JObject classTime = JObject.Parse(response.Content);
+					int teacherId = (int)classTime["teacher"]["id"];
+					string teacherName = (string)classTime["teacher"]["name"];
 					// Falls back to the account when the teacher has no name.
-					if (text == null)
+					if (teacherName == null)
 					{
-						text = (string)jObject["teacher"]["account"];
+						teacherName = (string)classTime["teacher"]["account"];
 					}
-					int num2 = (int)jObject["liveCourse"]["id"];
-					int num3 = (int)jObject["liveClassTimeStatus"]["code"];
+					int courseId = (int)classTime["liveCourse"]["id"];
+					int statusCode = (int)classTime["liveClassTimeStatus"]["code"];
 					// Status 1 maps to class status 0 and status 2 to 1. Only teachers push it to
 					// the main window.
-					if (num3 == 1)
+					if (statusCode == 1)
 					{
 						if (this.liveClass.roleType == RoleType.smallTeacher || this.liveClass.roleType == RoleType.largeTeacher)
 						{
-							MainWindow mainWindow = (MainWindow)Application.Current.MainWindow;
-							mainWindow.mainService.setClassStatus(0);
+							((MainWindow)Application.Current.MainWindow).mainService.setClassStatus(0);
 						}
 						this.liveClass.serviceClassStatus = 0;
 					}
-					else if (num3 == 2)
+					else if (statusCode == 2)
 					{
 						if (this.liveClass.roleType == RoleType.smallTeacher || this.liveClass.roleType == RoleType.largeTeacher)
 						{
-							MainWindow mainWindow2 = (MainWindow)Application.Current.MainWindow;
-							mainWindow2.mainService.setClassStatus(1);
+							((MainWindow)Application.Current.MainWindow).mainService.setClassStatus(1);
 						}
 						this.liveClass.serviceClassStatus = 1;
 					}
@@ -116,21 +114,21 @@ namespace FenneNex.live.liveClassService
 						new MessageWindowOK("当前课次已经结束！").ShowDialog();
 						return 1;
 					}
-					this.liveClass.roomTeacherUserId = string.Concat(num);
+					this.liveClass.roomTeacherUserId = string.Concat(teacherId);
 					this.liveClass.liveService.setTeacherUserId(this.liveClass.roomTeacherUserId);
-					this.liveClass.roomTeacherNickName = text;
-					this.liveClass.courseId = num2;
+					this.liveClass.roomTeacherNickName = teacherName;
+					this.liveClass.courseId = courseId;
 					if (this.liveClass.roleType == RoleType.smallTeacher || this.liveClass.roleType == RoleType.largeTeacher)
 					{
-						this.liveClass.selfNickName = text;
+						this.liveClass.selfNickName = teacherName;
 					}
 					// The assistant is optional. A failed read leaves roomAssistantUserId
 					// unchanged.
-					if (jObject["assistantTeacher"] != null)
+					if (classTime["assistantTeacher"] != null)
 					{
 						try
 						{
-							this.liveClass.roomAssistantUserId = (string)jObject["assistantTeacher"]["id"];
+							this.liveClass.roomAssistantUserId = (string)classTime["assistantTeacher"]["id"];
 						}
 						catch (Exception)
 						{
@@ -138,8 +136,7 @@ namespace FenneNex.live.liveClassService
 					}
 					if (this.liveClass.roleType == RoleType.smallAssistant || this.liveClass.roleType == RoleType.largeAssistant)
 					{
-						string text2 = (string)jObject["assistantTeacher"]["name"];
-						this.liveClass.selfNickName = text2;
+						this.liveClass.selfNickName = (string)classTime["assistantTeacher"]["name"];
 					}
 				}
 			}
@@ -147,28 +144,26 @@ namespace FenneNex.live.liveClassService
 			{
 				// Every other role goes to the one-to-one endpoint, whose fields are named
 				// differently.
-				EOResponse eOResponse2 = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.YvyUrl + "/wxs/" + this.liveClass.schoolId + "/onevone/classtimes/" + this.liveClass.classTimeId);
-				if (eOResponse2.Status == 200)
+				EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.YvyUrl + "/wxs/" + this.liveClass.schoolId + "/onevone/classtimes/" + this.liveClass.classTimeId);
+				if (response.Status == 200)
 				{
-					JObject jObject2 = JObject.Parse(eOResponse2.Content);
-					int num4 = (int)jObject2["oneVOneTeacher"]["id"];
-					string text3 = (string)jObject2["oneVOneTeacher"]["name"];
-					int num5 = (int)jObject2["status"]["code"];
-					if (num5 == 1)
+					JObject classTime = JObject.Parse(response.Content);
+					int teacherId = (int)classTime["oneVOneTeacher"]["id"];
+					string teacherName = (string)classTime["oneVOneTeacher"]["name"];
+					int statusCode = (int)classTime["status"]["code"];
+					if (statusCode == 1)
 					{
 						if (this.liveClass.roleType == RoleType.otoTeacher)
 						{
-							MainWindow mainWindow3 = (MainWindow)Application.Current.MainWindow;
-							mainWindow3.mainService.setClassStatus(0);
+							((MainWindow)Application.Current.MainWindow).mainService.setClassStatus(0);
 						}
 						this.liveClass.serviceClassStatus = 0;
 					}
-					else if (num5 == 2)
+					else if (statusCode == 2)
 					{
 						if (this.liveClass.roleType == RoleType.otoTeacher)
 						{
-							MainWindow mainWindow4 = (MainWindow)Application.Current.MainWindow;
-							mainWindow4.mainService.setClassStatus(1);
+							((MainWindow)Application.Current.MainWindow).mainService.setClassStatus(1);
 						}
 						this.liveClass.serviceClassStatus = 1;
 					}
@@ -179,14 +174,14 @@ namespace FenneNex.live.liveClassService
 						new MessageWindowOK("当前课次已经结束！").ShowDialog();
 						return 1;
 					}
-					this.liveClass.roomTeacherUserId = string.Concat(num4);
-					this.liveClass.roomTeacherNickName = text3;
-					int num6 = (int)jObject2["oneVOneStudent"]["userId"];
-					string text4 = (string)jObject2["oneVOneStudent"]["name"];
-					this.liveClass.nickNameList.Add(text4);
+					this.liveClass.roomTeacherUserId = string.Concat(teacherId);
+					this.liveClass.roomTeacherNickName = teacherName;
+					int studentUserId = (int)classTime["oneVOneStudent"]["userId"];
+					string studentName = (string)classTime["oneVOneStudent"]["name"];
+					this.liveClass.nickNameList.Add(studentName);
 					if (this.liveClass.roleType == RoleType.otoTeacher)
 					{
-						this.liveClass.selfNickName = text3;
+						this.liveClass.selfNickName = teacherName;
 					}
 				}
 			}
@@ -201,11 +196,11 @@ namespace FenneNex.live.liveClassService
 		{
 			if (this.liveClass.roleType == RoleType.smallStudent || this.liveClass.roleType == RoleType.smallAssistant || this.liveClass.roleType == RoleType.smallTeacher || this.liveClass.roleType == RoleType.largeAssistant || this.liveClass.roleType == RoleType.largeTeacher || this.liveClass.roleType == RoleType.largeStudent)
 			{
-				EOResponse eOResponse = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZBKCIUrl + "/wxs/" + this.liveClass.schoolId + "/live/classtimes/" + this.liveClass.classTimeId);
-				if (eOResponse.Status == 200)
+				EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZBKCIUrl + "/wxs/" + this.liveClass.schoolId + "/live/classtimes/" + this.liveClass.classTimeId);
+				if (response.Status == 200)
 				{
-					int num = (int)JObject.Parse(eOResponse.Content)["liveClassTimeStatus"]["code"];
-					if (num != 1 && num != 2)
+					int statusCode = (int)JObject.Parse(response.Content)["liveClassTimeStatus"]["code"];
+					if (statusCode != 1 && statusCode != 2)
 					{
 						this.liveClass.closeLevel = 5;
 						return 1;
@@ -214,11 +209,11 @@ namespace FenneNex.live.liveClassService
 			}
 			else
 			{
-				EOResponse eOResponse2 = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.YvyUrl + "/wxs/" + this.liveClass.schoolId + "/onevone/classtimes/" + this.liveClass.classTimeId);
-				if (eOResponse2.Status == 200)
+				EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.YvyUrl + "/wxs/" + this.liveClass.schoolId + "/onevone/classtimes/" + this.liveClass.classTimeId);
+				if (response.Status == 200)
 				{
-					int num2 = (int)JObject.Parse(eOResponse2.Content)["status"]["code"];
-					if (num2 != 1 && num2 != 2)
+					int statusCode = (int)JObject.Parse(response.Content)["status"]["code"];
+					if (statusCode != 1 && statusCode != 2)
 					{
 						return 1;
 					}
@@ -232,23 +227,22 @@ namespace FenneNex.live.liveClassService
 			if (this.liveClass.roleType == RoleType.smallStudent || this.liveClass.roleType == RoleType.smallAssistant || this.liveClass.roleType == RoleType.smallTeacher)
 			{
 				// Small classes have six seats, so a single page of size 6 is fetched.
-				EOResponse eOResponse = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=0&pagesize=6");
-				if (eOResponse.Status == 200)
+				EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=0&pagesize=6");
+				if (response.Status == 200)
 				{
 					this.liveClass.nickNameUserDic.Clear();
-					JObject jObject = JObject.Parse(eOResponse.Content);
-					IList<JToken> list = (IList<JToken>)jObject["content"];
-					for (int i = 0; i < list.Count; i++)
+					IList<JToken> students = (IList<JToken>)JObject.Parse(response.Content)["content"];
+					for (int i = 0; i < students.Count; i++)
 					{
-						string text = (string)list[i]["name"];
-						long num = (long)list[i]["userId"];
-						if (this.liveClass.nickNameUserDic.ContainsKey(string.Format("{0}", num)))
+						string name = (string)students[i]["name"];
+						long userId = (long)students[i]["userId"];
+						if (this.liveClass.nickNameUserDic.ContainsKey(string.Format("{0}", userId)))
 						{
 							continue;
 						}
-						this.liveClass.nickNameList.Add(text);
-						this.liveClass.nickNameUserDic.Add(string.Format("{0}", num), text);
-						this.liveClass.userIdList.Add(string.Format("{0}", num));
+						this.liveClass.nickNameList.Add(name);
+						this.liveClass.nickNameUserDic.Add(string.Format("{0}", userId), name);
+						this.liveClass.userIdList.Add(string.Format("{0}", userId));
 					}
 					// Pads to six entries with placeholder names under two-digit keys. With 4
 					// students, keys "04" and "05" are added.
@@ -276,31 +270,29 @@ namespace FenneNex.live.liveClassService
 				this.liveClass.nickNameList.Clear();
 				// Fetches up to 100 pages of 100, so at most 10000 students, and stops at the
 				// first empty page. A non-200 page is passed over and the next one is tried.
-				for (int l = 0; l < 100; l++)
+				for (int page = 0; page < 100; page++)
 				{
-					int num2 = l;
-					EOResponse eOResponse2 = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=" + num2 + "&pagesize=100");
-					if (eOResponse2.Status == 200)
+					EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=" + page + "&pagesize=100");
+					if (response.Status == 200)
 					{
-						JObject jObject2 = JObject.Parse(eOResponse2.Content);
-						IList<JToken> list2 = (IList<JToken>)jObject2["content"];
-						if (list2.Count == 0)
+						IList<JToken> students = (IList<JToken>)JObject.Parse(response.Content)["content"];
+						if (students.Count == 0)
 						{
 							break;
 						}
-						for (int m = 0; m < list2.Count; m++)
+						for (int m = 0; m < students.Count; m++)
 						{
-							string text2 = (string)list2[m]["name"];
-							long num3 = (long)list2[m]["userId"];
+							string name = (string)students[m]["name"];
+							long userId = (long)students[m]["userId"];
 							// Skips ids already in nickNameUserDic, so each student is added to
 							// the three collections only once.
-							if (this.liveClass.nickNameUserDic.ContainsKey(string.Format("{0}", num3)))
+							if (this.liveClass.nickNameUserDic.ContainsKey(string.Format("{0}", userId)))
 							{
 								continue;
 							}
-							this.liveClass.nickNameList.Add(text2);
-							this.liveClass.nickNameUserDic.Add(string.Format("{0}", num3), text2);
-							this.liveClass.userIdList.Add(string.Format("{0}", num3));
+							this.liveClass.nickNameList.Add(name);
+							this.liveClass.nickNameUserDic.Add(string.Format("{0}", userId), name);
+							this.liveClass.userIdList.Add(string.Format("{0}", userId));
 						}
 					}
 				}
@@ -322,22 +314,21 @@ namespace FenneNex.live.liveClassService
 
 		public void showAllMember()
 		{
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
+			List<string> nickNames = new List<string>();
+			List<string> userIds = new List<string>();
 			foreach (string item in this.liveClass.userIdList)
 			{
-				list2.Add(item);
+				userIds.Add(item);
 			}
-			for (int i = 0; i < list2.Count; i++)
+			for (int i = 0; i < userIds.Count; i++)
 			{
-				string item2 = this.transNickName(list2[i]);
-				list.Add(item2);
+				nickNames.Add(this.transNickName(userIds[i]));
 			}
-			string text = string.Join(",", list.ToArray());
-			string text2 = string.Join(",", list2.ToArray());
+			string names = string.Join(",", nickNames.ToArray());
+			string ids = string.Join(",", userIds.ToArray());
 			// JsonConvert.ToString produces quoted, escaped JS string literals, so quotes or
 			// backslashes in names can't break the script.
-			EOBrowser.wrapEvalScript(this.liveClass.memberWindow.webViewOuter, "window.addMemberAll(" + JsonConvert.ToString(text) + "," + JsonConvert.ToString(text2) + ")");
+			EOBrowser.wrapEvalScript(this.liveClass.memberWindow.webViewOuter, "window.addMemberAll(" + JsonConvert.ToString(names) + "," + JsonConvert.ToString(ids) + ")");
 		}
 
 		public void updateLargeMemberList()
@@ -350,8 +341,8 @@ namespace FenneNex.live.liveClassService
 				{
 					return;
 				}
-				List<string> avtiveNickNameList = new List<string>();
-				List<string> avtiveUserIdList = new List<string>();
+				List<string> activeNickNameList = new List<string>();
+				List<string> activeUserIdList = new List<string>();
 				List<string> offNickNameList = new List<string>();
 				List<string> offUserIdList = new List<string>();
 				// Every roster member starts as offline, and each one found online is removed.
@@ -362,68 +353,67 @@ namespace FenneNex.live.liveClassService
 				// Runs off the UI thread and pages through up to 200 pages of 50 room members.
 				new Task(delegate
 				{
-					for (int j = 0; j < 200; j++)
+					for (int page = 0; page < 200; page++)
 					{
-						EOResponse eOResponse = this.liveClass.eoBrowser.Get(this.serverUrl + "/mstliveclassroom/room/member/" + this.liveClass.currentRoomNum + "?pageNum=" + j + "&pageSize=50");
+						EOResponse response = this.liveClass.eoBrowser.Get(this.serverUrl + "/mstliveclassroom/room/member/" + this.liveClass.currentRoomNum + "?pageNum=" + page + "&pageSize=50");
 						// Unlike the roster paging, a failed page ends this scan.
-						if (eOResponse.Status != 200)
+						if (response.Status != 200)
 						{
 							break;
 						}
-						if (eOResponse.Content == "[]")
+						if (response.Content == "[]")
 						{
 							break;
 						}
-						IList<JToken> list = JArray.Parse(eOResponse.Content);
-						if (list.Count == 0)
+						IList<JToken> members = JArray.Parse(response.Content);
+						if (members.Count == 0)
 						{
 							break;
 						}
-						for (int k = 0; k < list.Count; k++)
+						for (int k = 0; k < members.Count; k++)
 						{
-							long num6 = (long)list[k]["userId"];
-							string text = string.Concat(num6);
-							int num2 = (int)list[k]["role"];
-							string text2 = (string)list[k]["status"];
+							long id = (long)members[k]["userId"];
+							string userId = string.Concat(id);
+							int role = (int)members[k]["role"];
+							string status = (string)members[k]["status"];
 							// Counts only members whose role isn't 1, whose status is "Online" and
 							// who aren't the assistant.
-							if (num2 == 1 || !(text2 == "Online") || !(this.liveClass.roomAssistantUserId != text))
+							if (role == 1 || !(status == "Online") || !(this.liveClass.roomAssistantUserId != userId))
 							{
 								continue;
 							}
-							string str = this.transNickName(text);
+							string nickName = this.transNickName(userId);
 							// Online users who are not on the roster are left out.
-							if (str == text)
+							if (nickName == userId)
 							{
 								continue;
 							}
-							bool flag = false;
-							for (int l = 0; l < avtiveUserIdList.Count; l++)
+							bool found = false;
+							for (int l = 0; l < activeUserIdList.Count; l++)
 							{
-								if (avtiveUserIdList[l] == text)
+								if (activeUserIdList[l] == userId)
 								{
-									flag = true;
+									found = true;
 								}
 							}
-							if (!flag)
+							if (!found)
 							{
-								avtiveNickNameList.Add(this.transNickName(text));
-								avtiveUserIdList.Add(text);
-								offUserIdList.Remove(text);
+								activeNickNameList.Add(this.transNickName(userId));
+								activeUserIdList.Add(userId);
+								offUserIdList.Remove(userId);
 							}
 						}
 					}
-					string text3 = string.Join(",", avtiveNickNameList.ToArray());
-					string text4 = string.Join(",", avtiveUserIdList.ToArray());
-					EOBrowser.wrapEvalScript(this.liveClass.memberWindow.webViewOuter, "window.addMemberOnline(" + JsonConvert.ToString(text3) + "," + JsonConvert.ToString(text4) + ")");
+					string names = string.Join(",", activeNickNameList.ToArray());
+					string userIds = string.Join(",", activeUserIdList.ToArray());
+					EOBrowser.wrapEvalScript(this.liveClass.memberWindow.webViewOuter, "window.addMemberOnline(" + JsonConvert.ToString(names) + "," + JsonConvert.ToString(userIds) + ")");
 					for (int m = 0; m < offUserIdList.Count; m++)
 					{
-						string item2 = this.transNickName(offUserIdList[m]);
-						offNickNameList.Add(item2);
+						offNickNameList.Add(this.transNickName(offUserIdList[m]));
 					}
-					text3 = string.Join(",", offNickNameList.ToArray());
-					text4 = string.Join(",", offUserIdList.ToArray());
-					EOBrowser.wrapEvalScript(this.liveClass.memberWindow.webViewOuter, "window.addMemberAll(" + JsonConvert.ToString(text3) + "," + JsonConvert.ToString(text4) + ")");
+					names = string.Join(",", offNickNameList.ToArray());
+					userIds = string.Join(",", offUserIdList.ToArray());
+					EOBrowser.wrapEvalScript(this.liveClass.memberWindow.webViewOuter, "window.addMemberAll(" + JsonConvert.ToString(names) + "," + JsonConvert.ToString(userIds) + ")");
 				}).Start();
 			}
 		}
@@ -441,29 +431,27 @@ namespace FenneNex.live.liveClassService
 					List<string> nickNameList = new List<string>();
 					Dictionary<string, string> nickNameUserDic = new Dictionary<string, string>();
 					List<string> userIdList = new List<string>();
-					for (int j = 0; j < 100; j++)
+					for (int page = 0; page < 100; page++)
 					{
-						int num = j;
-						EOResponse eOResponse = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=" + num + "&pagesize=100");
-						if (eOResponse.Status != 200)
+						EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=" + page + "&pagesize=100");
+						if (response.Status != 200)
 						{
 							continue;
 						}
-						JObject jObject = JObject.Parse(eOResponse.Content);
-						IList<JToken> list = (IList<JToken>)jObject["content"];
-						if (list.Count == 0)
+						IList<JToken> students = (IList<JToken>)JObject.Parse(response.Content)["content"];
+						if (students.Count == 0)
 						{
 							break;
 						}
-						for (int k = 0; k < list.Count; k++)
+						for (int k = 0; k < students.Count; k++)
 						{
-							string text = (string)list[k]["name"];
-							long num2 = (long)list[k]["userId"];
-							if (!nickNameUserDic.ContainsKey(string.Format("{0}", num2)))
+							string name = (string)students[k]["name"];
+							long userId = (long)students[k]["userId"];
+							if (!nickNameUserDic.ContainsKey(string.Format("{0}", userId)))
 							{
-								nickNameList.Add(text);
-								nickNameUserDic.Add(string.Format("{0}", num2), text);
-								userIdList.Add(string.Format("{0}", num2));
+								nickNameList.Add(name);
+								nickNameUserDic.Add(string.Format("{0}", userId), name);
+								userIdList.Add(string.Format("{0}", userId));
 							}
 						}
 					}
@@ -487,26 +475,24 @@ namespace FenneNex.live.liveClassService
 				List<string> signUserIdList = new List<string>();
 				new Task(delegate
 				{
-					for (int j = 0; j < 100; j++)
+					for (int page = 0; page < 100; page++)
 					{
-						int num = j;
-						EOResponse eOResponse = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=" + num + "&pagesize=100");
-						if (eOResponse.Status != 200)
+						EOResponse response = this.liveClass.eoBrowser.Get(this.liveClass.appConfig.ZbxsUrl + "/wxs/" + this.liveClass.schoolId + "/live/allstudents?livecourseid=" + this.liveClass.courseId + "&pagenum=" + page + "&pagesize=100");
+						if (response.Status != 200)
 						{
 							continue;
 						}
-						JObject jObject = JObject.Parse(eOResponse.Content);
-						IList<JToken> list = (IList<JToken>)jObject["content"];
-						if (list.Count == 0)
+						IList<JToken> students = (IList<JToken>)JObject.Parse(response.Content)["content"];
+						if (students.Count == 0)
 						{
 							break;
 						}
-						for (int k = 0; k < list.Count; k++)
+						for (int k = 0; k < students.Count; k++)
 						{
-							string text = (string)list[k]["name"];
-							long num2 = (long)list[k]["userId"];
-							signNickNameList.Add(text);
-							signUserIdList.Add(string.Format("{0}", num2));
+							string name = (string)students[k]["name"];
+							long userId = (long)students[k]["userId"];
+							signNickNameList.Add(name);
+							signUserIdList.Add(string.Format("{0}", userId));
 							signOnlineList.Add(0);
 							signStatusList.Add(0);
 						}
@@ -514,36 +500,36 @@ namespace FenneNex.live.liveClassService
 					int l;
 					for (l = 0; l < 200; l++)
 					{
-						EOResponse eOResponse2 = this.liveClass.eoBrowser.Get(this.serverUrl + "/mstliveclassroom/room/member/" + this.liveClass.currentRoomNum + "?pageNum=" + l + "&pageSize=50");
-						if (eOResponse2.Status != 200)
+						EOResponse response = this.liveClass.eoBrowser.Get(this.serverUrl + "/mstliveclassroom/room/member/" + this.liveClass.currentRoomNum + "?pageNum=" + l + "&pageSize=50");
+						if (response.Status != 200)
 						{
 							continue;
 						}
-						if (eOResponse2.Content == "[]")
+						if (response.Content == "[]")
 						{
 							break;
 						}
-						IList<JToken> list2 = JArray.Parse(eOResponse2.Content);
-						if (list2.Count == 0)
+						IList<JToken> members = JArray.Parse(response.Content);
+						if (members.Count == 0)
 						{
 							break;
 						}
-						for (int m = 0; m < list2.Count; m++)
+						for (int m = 0; m < members.Count; m++)
 						{
-							long num3 = (long)list2[m]["userId"];
-							string text2 = string.Concat(num3);
-							int num4 = (int)list2[m]["role"];
-							string text3 = (string)list2[m]["status"];
-							if (num4 != 1 && text3 == "Online" && this.liveClass.roomAssistantUserId != text2)
+							long id = (long)members[m]["userId"];
+							string userId = string.Concat(id);
+							int role = (int)members[m]["role"];
+							string status = (string)members[m]["status"];
+							if (role != 1 && status == "Online" && this.liveClass.roomAssistantUserId != userId)
 							{
-								int num5 = 0;
-								while (num5 < signUserIdList.Count)
+								int index = 0;
+								while (index < signUserIdList.Count)
 								{
-									if (signUserIdList[num5] == text2)
+									if (signUserIdList[index] == userId)
 									{
-										signOnlineList[num5] = 1;
+										signOnlineList[index] = 1;
 									}
-									num5++;
+									index++;
 								}
 							}
 						}
@@ -552,11 +538,11 @@ namespace FenneNex.live.liveClassService
 					// 2.
 					for (l = 0; l < signUserIdList.Count; l++)
 					{
-						if (this.signnickNameUserDic.ContainsKey(signUserIdList[l]) && this.signnickNameUserDic[signUserIdList[l]] == "Signed")
+						if (this.signRecordDic.ContainsKey(signUserIdList[l]) && this.signRecordDic[signUserIdList[l]] == "Signed")
 						{
 							signStatusList[l] = 1;
 						}
-						if (this.signnickNameUserDic.ContainsKey(signUserIdList[l]) && this.signnickNameUserDic[signUserIdList[l]] == "unSigned")
+						if (this.signRecordDic.ContainsKey(signUserIdList[l]) && this.signRecordDic[signUserIdList[l]] == "unSigned")
 						{
 							signStatusList[l] = 2;
 						}
@@ -565,37 +551,37 @@ namespace FenneNex.live.liveClassService
 					this.signOnlineList = signOnlineList;
 					this.signNickNameList = signNickNameList;
 					this.signUserIdList = signUserIdList;
-					string text4 = string.Join(",", signNickNameList.ToArray());
-					string text5 = string.Join(",", signOnlineList.ToArray());
-					string text6 = string.Join(",", signStatusList.ToArray());
-					EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.initMemberOnline(" + JsonConvert.ToString(text4) + "," + JsonConvert.ToString(text5) + "," + JsonConvert.ToString(text6) + ")");
+					string names = string.Join(",", signNickNameList.ToArray());
+					string online = string.Join(",", signOnlineList.ToArray());
+					string statuses = string.Join(",", signStatusList.ToArray());
+					EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.initMemberOnline(" + JsonConvert.ToString(names) + "," + JsonConvert.ToString(online) + "," + JsonConvert.ToString(statuses) + ")");
 				}).Start();
 			}
 		}
 
 		public void studentSigned(string userId)
 		{
-			this.signnickNameUserDic[string.Format("{0}", userId)] = "Signed";
-			bool flag = false;
+			this.signRecordDic[string.Format("{0}", userId)] = "Signed";
+			bool found = false;
 			for (int i = 0; i < this.signUserIdList.Count; i++)
 			{
 				if (this.signUserIdList[i] == userId)
 				{
 					this.signStatusList[i] = 1;
-					flag = true;
+					found = true;
 				}
 			}
 			// An id missing from the current list triggers a full rebuild, which picks up the
 			// "Signed" entry just added. Otherwise only the status string is sent.
-			if (!flag)
+			if (!found)
 			{
 				this.updateSignList();
 			}
 			else
 			{
-				string text = string.Join(",", this.signStatusList.ToArray());
+				string statusText = string.Join(",", this.signStatusList.ToArray());
 				// The status list holds only digits and commas, so plain quotes are enough here.
-				EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.updateMemberOnline(\"" + text + "\")");
+				EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.updateMemberOnline(\"" + statusText + "\")");
 			}
 		}
 
@@ -610,11 +596,11 @@ namespace FenneNex.live.liveClassService
 				if (this.signStatusList[i] == 0)
 				{
 					this.signStatusList[i] = 2;
-					this.signnickNameUserDic[string.Format("{0}", this.signUserIdList[i])] = "unSigned";
+					this.signRecordDic[string.Format("{0}", this.signUserIdList[i])] = "unSigned";
 				}
 			}
-			string text = string.Join(",", this.signStatusList.ToArray());
-			EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.updateMemberOnline(\"" + text + "\")");
+			string statusText = string.Join(",", this.signStatusList.ToArray());
+			EOBrowser.wrapEvalScript(this.liveClass.signWindow.webViewOuter, "window.updateMemberOnline(\"" + statusText + "\")");
 			this.saveSignRecord();
 		}
 
@@ -627,14 +613,14 @@ namespace FenneNex.live.liveClassService
 			{
 				this.signStatusList[i] = 0;
 			}
-			this.signnickNameUserDic.Clear();
+			this.signRecordDic.Clear();
 		}
 
 		public void saveSignRecord()
 		{
 			FileStream fileStream = null;
 			StreamWriter streamWriter = null;
-			string text = JObject.FromObject(this.signnickNameUserDic).ToString();
+			string record = JObject.FromObject(this.signRecordDic).ToString();
 			// The name has the form "<year>_<month>_<day>-<classTimeId>signRec.txt" and is
 			// relative to the working directory, giving one file per lesson per day.
 			string path = string.Concat(new object[]
@@ -659,14 +645,14 @@ namespace FenneNex.live.liveClassService
 			}
 			streamWriter = new StreamWriter(fileStream);
 			streamWriter.BaseStream.Seek(0L, SeekOrigin.Begin);
-			streamWriter.Write(text);
+			streamWriter.Write(record);
 			streamWriter.Flush();
 			streamWriter.Close();
 			fileStream.Close();
 		}
 
 		/// <summary>
-		/// Merges today's saved record for this lesson into signnickNameUserDic. An empty file adds
+		/// Merges today's saved record for this lesson into signRecordDic. An empty file adds
 		/// nothing.
 		/// </summary>
 		public void readSignRecord()
@@ -688,17 +674,17 @@ namespace FenneNex.live.liveClassService
 			{
 				fileStream = new FileStream(path, FileMode.Open, FileAccess.Read);
 				streamReader = new StreamReader(fileStream);
-				string text = streamReader.ReadToEnd();
-				if (text != "")
+				string record = streamReader.ReadToEnd();
+				if (record != "")
 				{
-					JObject jObject = JObject.Parse(text);
+					JObject jObject = JObject.Parse(record);
 					IEnumerator<KeyValuePair<string, JToken>> enumerator = jObject.GetEnumerator();
 					try
 					{
 						while (enumerator.MoveNext())
 						{
 							KeyValuePair<string, JToken> current = enumerator.Current;
-							this.signnickNameUserDic.Add(current.Key, current.Value.Value<string>());
+							this.signRecordDic.Add(current.Key, current.Value.Value<string>());
 						}
 					}
 					finally
